@@ -875,7 +875,7 @@ namespace Syratra
 
             WindowsPath = Environment.GetEnvironmentVariable("SystemRoot");
             SystemDir = GetSystemDirectory();
-            ApplicationFolder = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + @"\";
+            ApplicationFolder = Application.StartupPath + @"\";
 
             //Read the domain options
             if (File.Exists("Domainlist.inc"))

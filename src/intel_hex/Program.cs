@@ -103,10 +103,7 @@ namespace intel_hex
                                 // Each data byte lands at base_address plus the record address,
                                 // and the address advances by one per byte.
                                 target_index = (base_address + parsed_address++);
-                                // The check allows the index to equal FIRMWARE_BUFFER_SIZE. A
-                                // buffer no larger than that can therefore still be indexed past
-                                // its end.
-                                if (target_index > FIRMWARE_BUFFER_SIZE)
+                                if (target_index >= FIRMWARE_BUFFER_SIZE)
                                 {
                                     result = false;
                                     // This break only leaves the byte loop. The failure is acted
@@ -207,7 +204,7 @@ namespace intel_hex
                                 for (i = 0; i < bytes_per_record; i++)
                                 {
                                     target_index = (base_address + parsed_address++);
-                                    if (target_index > FIRMWARE_BUFFER_SIZE)
+                                    if (target_index >= FIRMWARE_BUFFER_SIZE)
                                     {
                                         result = false;
                                         break;

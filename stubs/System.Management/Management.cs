@@ -1,0 +1,180 @@
+// Stand-in for System.Management (WMI), which these machines lack: the plugged USB devices are the
+// lines of USBDevices.txt in the current folder, each a PnP device id as WMI gives it, such as
+// HID\VID_02DC&PID_23F8\6&1A2B3C4D&0&0000. Writing a line plugs a device in; removing it unplugs it.
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace System.Management
+{
+    public class ManagementBaseObject
+    {
+        private readonly Dictionary<string, object> properties;
+
+        internal ManagementBaseObject(Dictionary<string, object> properties)
+        {
+            this.properties = properties;
+        }
+
+        public PropertyDataCollection Properties
+        {
+            get { return new PropertyDataCollection(properties.Select(p => new PropertyData(p.Key, p.Value))); }
+        }
+
+        public object GetPropertyValue(string propertyName)
+        {
+            return properties[propertyName];
+        }
+
+        internal static string[] PluggedDevices()
+        {
+            try
+            {
+                return File.ReadAllLines("USBDevices.txt").Select(l => l.Trim()).Where(l => l != "").ToArray();
+            }
+            catch (IOException)
+            {
+                return new string[0];
+            }
+        }
+    }
+
+    public class PropertyData
+    {
+        internal PropertyData(string name, object value)
+        {
+            Name = name;
+            Value = value;
+        }
+
+        public string Name { get; private set; }
+        public object Value { get; private set; }
+    }
+
+    public class PropertyDataCollection : IEnumerable<PropertyData>
+    {
+        private readonly List<PropertyData> items;
+
+        internal PropertyDataCollection(IEnumerable<PropertyData> items)
+        {
+            this.items = items.ToList();
+        }
+
+        public IEnumerator<PropertyData> GetEnumerator() { return items.GetEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
+    public class ManagementObjectCollection : IEnumerable<ManagementBaseObject>, IDisposable
+    {
+        private readonly List<ManagementBaseObject> items;
+
+        internal ManagementObjectCollection(List<ManagementBaseObject> items)
+        {
+            this.items = items;
+        }
+
+        public IEnumerator<ManagementBaseObject> GetEnumerator() { return items.GetEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+        public void Dispose() { }
+    }
+
+    /// <summary>
+    /// Answers "... WHERE DeviceID LIKE 'pattern'" over the plugged devices. In the pattern % is any
+    /// run, _ any one character and \\ one backslash; the match ignores case, as WQL does.
+    /// </summary>
+    public class ManagementObjectSearcher : IDisposable
+    {
+        private readonly Regex deviceId;
+
+        public ManagementObjectSearcher(string queryString)
+        {
+            string like = Regex.Match(queryString, @"DeviceID\s+LIKE\s+'([^']*)'", RegexOptions.IgnoreCase).Groups[1].Value;
+            string pattern = Regex.Escape(like.Replace(@"\\", @"\")).Replace("%", ".*").Replace("_", ".");
+            deviceId = new Regex("^" + pattern + "$", RegexOptions.IgnoreCase);
+        }
+
+        public ManagementObjectCollection Get()
+        {
+            List<ManagementBaseObject> found = new List<ManagementBaseObject>();
+            foreach (string id in ManagementBaseObject.PluggedDevices().Where(d => deviceId.IsMatch(d)))
+            {
+                string kind = id.StartsWith("HID", StringComparison.OrdinalIgnoreCase) ? "USB Input Device" : "USB Device";
+                found.Add(new ManagementBaseObject(new Dictionary<string, object> {
+                    { "Caption", kind }, { "Manufacturer", "Minotia" }, { "Description", kind },
+                    { "DeviceID", id }, { "PNPDeviceID", id } }));
+            }
+            return new ManagementObjectCollection(found);
+        }
+
+        public void Dispose() { }
+    }
+
+    public class WqlEventQuery
+    {
+        public WqlEventQuery(string queryString)
+        {
+            QueryString = queryString;
+        }
+
+        public string QueryString { get; private set; }
+    }
+
+    public class EventArrivedEventArgs : EventArgs
+    {
+        internal EventArrivedEventArgs(ManagementBaseObject newEvent)
+        {
+            NewEvent = newEvent;
+        }
+
+        public ManagementBaseObject NewEvent { get; private set; }
+    }
+
+    public delegate void EventArrivedEventHandler(object sender, EventArrivedEventArgs e);
+
+    /// <summary>
+    /// While started, raises EventArrived from a background thread each time the plugged list changes.
+    /// </summary>
+    public class ManagementEventWatcher
+    {
+        private Thread thread;
+        private volatile bool running;
+
+        public WqlEventQuery Query { get; set; }
+
+        public event EventArrivedEventHandler EventArrived;
+
+        public void Start()
+        {
+            if (running)
+                return;
+            running = true;
+            string[] seen = ManagementBaseObject.PluggedDevices();
+            thread = new Thread(() =>
+            {
+                while (running)
+                {
+                    Thread.Sleep(200);
+                    string[] now = ManagementBaseObject.PluggedDevices();
+                    if (running && !now.SequenceEqual(seen))
+                    {
+                        seen = now;
+                        EventArrivedEventHandler handler = EventArrived;
+                        if (handler != null)
+                            handler(this, new EventArrivedEventArgs(new ManagementBaseObject(
+                                new Dictionary<string, object> { { "TIME_CREATED", (ulong)DateTime.Now.ToFileTime() } })));
+                    }
+                }
+            });
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        public void Stop()
+        {
+            running = false;
+        }
+    }
+}
