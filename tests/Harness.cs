@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Syratra;
 using Xunit;
@@ -45,6 +48,7 @@ namespace Tests
                 start.UseShellExecute = false;
                 start.RedirectStandardOutput = start.RedirectStandardError = true;
                 start.EnvironmentVariables[ChildVariable] = "1";
+                start.EnvironmentVariables["MONO_IOMAP"] = "all";
                 using (Process child = Process.Start(start))
                 {
                     string error = child.StandardError.ReadToEndAsync().Result;
@@ -73,6 +77,44 @@ namespace Tests
                 Console.WriteLine(e.InnerException);
                 return 1;
             }
+        }
+
+        /// <summary>
+        /// Serves Files (path to content) on 127.0.0.1 as the vendor's server would, and points
+        /// Domainlist.inc at its Firmware/ folder. Paths it lacks answer 404.
+        /// </summary>
+        public string Serve()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    byte[] content;
+                    if (Files.TryGetValue(context.Request.Url.AbsolutePath, out content))
+                        context.Response.OutputStream.Write(content, 0, content.Length);
+                    else
+                        context.Response.StatusCode = 404;
+                    context.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            string domain = "http://127.0.0.1:" + port + "/Firmware/";
+            File.WriteAllText("Domainlist.inc", "; test server\nDefault: " + domain + "\n");
+            return domain;
+        }
+
+        public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+
+        public void Plug(params string[] deviceIds)
+        {
+            File.WriteAllLines("USBDevices.txt", deviceIds);
         }
 
         public Form1 Start()
@@ -113,7 +155,7 @@ namespace Tests
             {
                 Assert.True(watch.Elapsed.TotalSeconds < seconds, "timed out");
                 Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
+                Thread.Sleep(20);
             }
         }
     }

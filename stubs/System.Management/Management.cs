@@ -1,9 +1,8 @@
-// Stand-in for System.Management (WMI), which these machines lack: the plugged USB devices are the
-// lines of USBDevices.txt in the current folder, each a PnP device id as WMI gives it, such as
-// HID\VID_02DC&PID_23F8\6&1A2B3C4D&0&0000. Writing a line plugs a device in; removing it unplugs it.
+// Stand-in for System.Management (WMI), which these machines lack: it answers from the stand-in
+// device's list of plugged USB devices (stubs/USBDevices.cs).
+using MinotiaStubs;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -27,18 +26,6 @@ namespace System.Management
         public object GetPropertyValue(string propertyName)
         {
             return properties[propertyName];
-        }
-
-        internal static string[] PluggedDevices()
-        {
-            try
-            {
-                return File.ReadAllLines("USBDevices.txt").Select(l => l.Trim()).Where(l => l != "").ToArray();
-            }
-            catch (IOException)
-            {
-                return new string[0];
-            }
         }
     }
 
@@ -99,7 +86,7 @@ namespace System.Management
         public ManagementObjectCollection Get()
         {
             List<ManagementBaseObject> found = new List<ManagementBaseObject>();
-            foreach (string id in ManagementBaseObject.PluggedDevices().Where(d => deviceId.IsMatch(d)))
+            foreach (string id in USBDevices.Plugged().Where(d => deviceId.IsMatch(d)))
             {
                 string kind = id.StartsWith("HID", StringComparison.OrdinalIgnoreCase) ? "USB Input Device" : "USB Device";
                 found.Add(new ManagementBaseObject(new Dictionary<string, object> {
@@ -151,13 +138,13 @@ namespace System.Management
             if (running)
                 return;
             running = true;
-            string[] seen = ManagementBaseObject.PluggedDevices();
+            string[] seen = USBDevices.Plugged();
             thread = new Thread(() =>
             {
                 while (running)
                 {
                     Thread.Sleep(200);
-                    string[] now = ManagementBaseObject.PluggedDevices();
+                    string[] now = USBDevices.Plugged();
                     if (running && !now.SequenceEqual(seen))
                     {
                         seen = now;
