@@ -14,10 +14,14 @@ namespace Tests
         public const string RF60_HID = "HID\\VID_02DC&PID_23F8\\6&1A2B3C4D&0&0000";
         public const string RF60_DFU = "USB\\VID_03EB&PID_2FEA\\5&2B3C4D5E&0&1";
 
-        /// <summary>Starts Form1 on a served list with the devices plugged and waits until it shows them.</summary>
+        /// <summary>
+        /// Starts Form1 on the served files (the shipped server's unless the test set its own) with
+        /// the devices plugged, and waits until it shows them.
+        /// </summary>
         public static void StartConnected(Harness h, params string[] devices)
         {
-            h.Files["/Firmware/FirmwareLists.txt"] = Encoding.ASCII.GetBytes("MinotiaRF60,1.0,1/2/2020\nCRC32:0x1234\n");
+            if (h.Files.Count == 0)
+                h.AddShippedServer();
             h.Serve();
             h.Plug(devices);
             h.Start();
@@ -148,11 +152,13 @@ namespace Tests
                 File.WriteAllText("chosen.hex", ":0400000001020304F2\r\n");
                 StartConnected(h, RF60_HID);
                 // Once the dialog is open, name the file and press Open, as a person would.
-                Timer answer = new Timer { Interval = 500 };
+                Timer answer = new Timer { Interval = 300 };
                 answer.Tick += (s, e) =>
                 {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Select a save file");
+                    if (dialog == null || !dialog.Visible)
+                        return;
                     answer.Stop();
-                    Form dialog = Application.OpenForms[Application.OpenForms.Count - 1];
                     dialog.Controls.OfType<ComboBox>().First(c => c.Text == "").Text = Path.GetFullPath("chosen.hex");
                     dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
                 };

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -38,8 +39,13 @@ namespace Tests
             Directory.CreateDirectory(folder);
             try
             {
-                foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
-                    File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+                string from = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                {
+                    string to = Path.Combine(folder, file.Substring(from.Length));
+                    Directory.CreateDirectory(Path.GetDirectoryName(to));
+                    File.Copy(file, to);
+                }
                 for (int i = 0; i + 1 < files.Length; i += 2)
                     File.WriteAllText(Path.Combine(folder, files[i]), files[i + 1]);
 
@@ -49,12 +55,15 @@ namespace Tests
                 start.RedirectStandardOutput = start.RedirectStandardError = true;
                 start.EnvironmentVariables[ChildVariable] = "1";
                 start.EnvironmentVariables["MONO_IOMAP"] = "all";
+                start.EnvironmentVariables["HOME"] = folder;
                 using (Process child = Process.Start(start))
                 {
-                    string error = child.StandardError.ReadToEndAsync().Result;
-                    string output = child.StandardOutput.ReadToEnd();
+                    var error = child.StandardError.ReadToEndAsync();
+                    var output = child.StandardOutput.ReadToEndAsync();
+                    if (!child.WaitForExit(120 * 1000))
+                        child.Kill();
                     child.WaitForExit();
-                    Assert.True(child.ExitCode == 0, output + error);
+                    Assert.True(child.ExitCode == 0, output.Result + error.Result);
                 }
             }
             finally
@@ -90,7 +99,8 @@ namespace Tests
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
             HttpListener listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            // Any host name, so that a request for the vendor's address through this proxy is served.
+            listener.Prefixes.Add("http://*:" + port + "/");
             listener.Start();
             new Thread(() =>
             {
@@ -98,6 +108,8 @@ namespace Tests
                 {
                     HttpListenerContext context = listener.GetContext();
                     byte[] content;
+                    lock (Requests)
+                        Requests.Add(context.Request.Url.AbsolutePath);
                     if (Files.TryGetValue(context.Request.Url.AbsolutePath, out content))
                         context.Response.OutputStream.Write(content, 0, content.Length);
                     else
@@ -111,6 +123,20 @@ namespace Tests
         }
 
         public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+        public readonly List<string> Requests = new List<string>();
+
+        /// <summary>Puts the stand-in server's shipped files (stubs/server) into Files.</summary>
+        public void AddShippedServer()
+        {
+            foreach (string file in Directory.GetFiles("server", "*", SearchOption.AllDirectories))
+                Files[file.Substring("server".Length).Replace('\\', '/')] = File.ReadAllBytes(file);
+        }
+
+        public int RequestCount(string path)
+        {
+            lock (Requests)
+                return Requests.Count(r => r == path);
+        }
 
         public void Plug(params string[] deviceIds)
         {
