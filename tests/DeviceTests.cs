@@ -72,39 +72,31 @@ namespace Tests
             });
         }
 
+        /// <summary>UPDATE writes Buffer.tmp into the device's flash; with the device pulled it fails with the code.</summary>
+        private static void UpdateFlashesOrFailsWhenPulled(Harness h, string device, string flash, int code)
+        {
+            StartConnected(h, device);
+            File.WriteAllText("Buffer.tmp", ":0400000001020304F2\r\n");
+            Click(h, "pictureBox1_Click");
+            Assert.Equal("Firmware update completed", h.Text("labelStatus"));
+            Assert.Equal(100, h.Get<CustomPbar.Pbar>("pbar1").Value);
+            Assert.Equal(File.ReadAllText("Buffer.tmp"), File.ReadAllText(flash));
+
+            h.Plug();
+            Click(h, "pictureBox1_Click");
+            Assert.Equal("Error: Update failed, Error code " + code, h.Text("labelStatus"));
+        }
+
         [Fact]
         public void UpdateFlashesBufferThroughTheHIDProgramAndFailsWith52WhenTheDeviceIsPulled()
         {
-            Harness.Run(h =>
-            {
-                StartConnected(h, RF60_HID);
-                File.WriteAllText("Buffer.tmp", ":0400000001020304F2\r\n");
-                Click(h, "pictureBox1_Click");
-                Assert.Equal("Firmware update completed", h.Text("labelStatus"));
-                Assert.Equal(100, h.Get<CustomPbar.Pbar>("pbar1").Value);
-                Assert.Equal(File.ReadAllText("Buffer.tmp"), File.ReadAllText("Flash-02DC-23F8.bin"));
-
-                h.Plug();
-                Click(h, "pictureBox1_Click");
-                Assert.Equal("Error: Update failed, Error code 52", h.Text("labelStatus"));
-            });
+            Harness.Run(h => UpdateFlashesOrFailsWhenPulled(h, RF60_HID, "Flash-02DC-23F8.bin", 52));
         }
 
         [Fact]
         public void UpdateErasesAndFlashesADFUDeviceAndFailsWith43WhenTheDeviceIsPulled()
         {
-            Harness.Run(h =>
-            {
-                StartConnected(h, RF60_DFU);
-                File.WriteAllText("Buffer.tmp", ":0400000001020304F2\r\n");
-                Click(h, "pictureBox1_Click");
-                Assert.Equal("Firmware update completed", h.Text("labelStatus"));
-                Assert.Equal(File.ReadAllText("Buffer.tmp"), File.ReadAllText("Flash-03EB-2FEA.bin"));
-
-                h.Plug();
-                Click(h, "pictureBox1_Click");
-                Assert.Equal("Error: Update failed, Error code 43", h.Text("labelStatus"));
-            });
+            Harness.Run(h => UpdateFlashesOrFailsWhenPulled(h, RF60_DFU, "Flash-03EB-2FEA.bin", 43));
         }
 
         /// <summary>Each error text a flashing program may print gives its own error code.</summary>
