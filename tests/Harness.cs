@@ -26,8 +26,8 @@ namespace Tests
 
         public Form1 Form;
 
-        /// <summary>Runs the scenario in a fresh program folder; extra files are written there first.</summary>
-        public static void Run(Action<Harness> scenario, params string[] files)
+        /// <summary>Runs the scenario in a fresh program folder.</summary>
+        public static void Run(Action<Harness> scenario)
         {
             if (Environment.GetEnvironmentVariable(ChildVariable) != null)
             {
@@ -46,8 +46,6 @@ namespace Tests
                     Directory.CreateDirectory(Path.GetDirectoryName(to));
                     File.Copy(file, to);
                 }
-                for (int i = 0; i + 1 < files.Length; i += 2)
-                    File.WriteAllText(Path.Combine(folder, files[i]), files[i + 1]);
 
                 ProcessStartInfo start = new ProcessStartInfo("mono", "--debug Tests.exe " + test.DeclaringType.FullName + " " + test.Name);
                 start.WorkingDirectory = folder;

@@ -9,7 +9,7 @@ namespace JR.Utils.GUI.Forms
 {
     public class FlexibleMessageBox
     {
-        public static double MAX_HEIGHT_FACTOR = 2.5;
+        public static double MAX_HEIGHT_FACTOR = 1.0;
 
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {

@@ -20,7 +20,7 @@ namespace System.Management
 
         public PropertyDataCollection Properties
         {
-            get { return new PropertyDataCollection(properties.Select(p => new PropertyData(p.Key, p.Value))); }
+            get { return new PropertyDataCollection(properties.Select(p => new PropertyData(p.Key))); }
         }
 
         public object GetPropertyValue(string propertyName)
@@ -31,14 +31,12 @@ namespace System.Management
 
     public class PropertyData
     {
-        internal PropertyData(string name, object value)
+        internal PropertyData(string name)
         {
             Name = name;
-            Value = value;
         }
 
         public string Name { get; private set; }
-        public object Value { get; private set; }
     }
 
     public class PropertyDataCollection : IEnumerable<PropertyData>
@@ -126,8 +124,9 @@ namespace System.Management
     /// </summary>
     public class ManagementEventWatcher
     {
-        private Thread thread;
-        private volatile bool running;
+        // The polling thread runs while it is the current one: Stop clears it, and a Start after a
+        // Stop begins a new thread while the old one ends.
+        private volatile Thread thread;
 
         public WqlEventQuery Query { get; set; }
 
@@ -135,17 +134,17 @@ namespace System.Management
 
         public void Start()
         {
-            if (running)
+            if (thread != null)
                 return;
-            running = true;
             string[] seen = USBDevices.Plugged();
-            thread = new Thread(() =>
+            Thread worker = null;
+            worker = new Thread(() =>
             {
-                while (running)
+                while (thread == worker)
                 {
                     Thread.Sleep(200);
                     string[] now = USBDevices.Plugged();
-                    if (running && !now.SequenceEqual(seen))
+                    if (thread == worker && !now.SequenceEqual(seen))
                     {
                         seen = now;
                         EventArrivedEventHandler handler = EventArrived;
@@ -155,13 +154,14 @@ namespace System.Management
                     }
                 }
             });
-            thread.IsBackground = true;
-            thread.Start();
+            worker.IsBackground = true;
+            thread = worker;
+            worker.Start();
         }
 
         public void Stop()
         {
-            running = false;
+            thread = null;
         }
     }
 }
