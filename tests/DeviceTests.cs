@@ -65,6 +65,13 @@ namespace Tests
                 h.WaitFor(() => h.Text("labelConnect") == "No device connected");
                 Assert.Contains("Device disconnected", File.ReadAllText("Updater.log"));
 
+                h.Plug(RF60_HID);
+                h.WaitFor(() => h.Text("labelConnect") == "Connected");
+                Assert.Equal(new[] { "FIRMWARE VERSION", "RELEASE DATE" },
+                    h.Get<TableLayoutPanel>("FirmwareHeader").Controls.Cast<Control>().Select(c => c.Text));
+                h.Plug();
+                h.WaitFor(() => h.Text("labelConnect") == "No device connected");
+
                 new Form1.AlertUSB().Do("Connected", true);
                 h.WaitFor(() => h.Text("labelConnect") == "Connected");
                 new Form1.AlertUSB().Do("Disconnected", false);

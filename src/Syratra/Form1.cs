@@ -775,6 +775,7 @@ namespace Syratra
             string[] Header_Name = { "FIRMWARE VERSION", "RELEASE DATE" };
 
             FirmwareListPanel.Controls.Clear();
+            FirmwareHeader.Controls.Clear();
 
             FirmwareListPanel.ColumnStyles.Clear();
             FirmwareListPanel.RowStyles.Clear();
