@@ -18,7 +18,7 @@ namespace Tests
         /// Starts Form1 on the served files (the shipped server's unless the test set its own) with
         /// the devices plugged, and waits until it shows them.
         /// </summary>
-        public static void StartConnected(Harness h, params string[] devices)
+        internal static void StartConnected(Harness h, params string[] devices)
         {
             if (h.Files.Count == 0)
                 h.AddShippedServer();
