@@ -36,7 +36,7 @@ namespace Tests
         [Theory]
         [InlineData("USB\\VID_03EB&PID_2FEA\\1", true, "DFU", "RF60")]
         [InlineData("USB\\VID_03EB&PID_2FE6\\1", true, "DFU", "V6_128K")]
-        [InlineData("HID\\VID_02DC&PID_2FE7\\1", true, "HID", "V6")]
+        [InlineData("HID\\VID_02DC&PID_23F7\\1", true, "HID", "V6")]
         [InlineData("HID\\VID_02DC&PID_23F8\\1", true, "HID", "RF60")]
         [InlineData("HID\\VID_02DC&PID_23F9\\1", true, "HID", "RF60X")]
         [InlineData("HID\\VID_02DC&PID_23FA\\1", true, "HID", "V6II")]
@@ -122,6 +122,8 @@ namespace Tests
                 };
                 expect("Minotia-HID.dll", "CRC does not match", 99);
                 expect("Minotia-HID.dll", "Target MCU is wrong type", 76);
+                // A HID program that stops answering times out after sixty seconds.
+                expect("Minotia-HID.dll", "Writing...10%", 43);
 
                 h.Plug(RF60_DFU);
                 h.WaitFor(() => h.Text("labelConnect") == "Connected");

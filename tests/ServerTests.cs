@@ -186,7 +186,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SelectDownloadsTheFirmwareOnceAndReportsAMissingOne()
+        public void SelectDownloadsTheFirmwareOnceAndReportsACorruptedOrMissingOne()
         {
             Harness.Run(h =>
             {
@@ -202,6 +202,12 @@ namespace Tests
                 Click(h, "Download_Click", Table(h)[2]);
                 Assert.Equal("Minotia RF60 Ver. 1.2", h.Text("labelFileName"));
                 Assert.Equal(1, h.RequestCount("/Firmware/MinotiaRF60_1.2.fir"));
+
+                string buffer = File.ReadAllText("Buffer.tmp");
+                h.Files["/Firmware/MinotiaRF60_1.1.fir"][5] ^= 0x01;
+                Click(h, "Download_Click", Table(h)[5]);
+                h.WaitFor(() => h.Text("labelStatus") == "Firmware file is corrupted, please check latest firmware online");
+                Assert.Equal(buffer, File.ReadAllText("Buffer.tmp"));
 
                 h.Files.Remove("/Firmware/MinotiaRF60_1.1.fir");
                 Click(h, "Download_Click", Table(h)[5]);

@@ -137,7 +137,7 @@ namespace Syratra
                 {
                     switch (USB_PID)
                     {
-                        case 0x2FE7:
+                        case 0x23F7://9207
                             found = true;
                             USB_ProductName = "V6";
                             break;
@@ -701,7 +701,8 @@ namespace Syratra
         {
             byte[] DataBytes = ConvertFileToByteArray(InputFile);
 
-            DecryptFileCore(ref DataBytes);
+            if (!DecryptFileCore(ref DataBytes))
+                return -1;
 
             if (Mode)
             {
@@ -1508,14 +1509,14 @@ namespace Syratra
                 ShowFirmwareReady();
                 timerReminder.Start();
             }
-            else if (((CurrentDevice.DriverType == "DFU") && (RunStatus.IndexOf("Error while flashing") >= 0)) ||
+            else if ((RunStatus.IndexOf("Error while flashing") >= 0) ||
                 ((CurrentDevice.DriverType == "DFU") && (RunStatus.IndexOf("write error") >= 0)) ||
                 ((CurrentDevice.DriverType == "HID") && (RunStatus.IndexOf("Failed to write") >= 0)) ||
                 ((RunStatus.IndexOf("Target MCU is wrong type") >= 0)) ||
                 ((CurrentDevice.DriverType == "HID") && (RunStatus.IndexOf("CRC does not match") >= 0)))
             {
 
-                if (((CurrentDevice.DriverType == "DFU") && (RunStatus.IndexOf("Error while flashing") >= 0)))
+                if (RunStatus.IndexOf("Error while flashing") >= 0)
                     ErrorCode = 43;
                 else if (((CurrentDevice.DriverType == "DFU") && (RunStatus.IndexOf("write error") >= 0)))
                     ErrorCode = 47;
@@ -1796,7 +1797,12 @@ namespace Syratra
             {
                 LocalFirmwareFile = ApplicationFolder + "Minotia" + CurrentDevice.LocalName + ".fir";
                 LocalFirmwareInfo.CRC32 = getFirFileCRC(LocalFirmwareFile);
-                DecryptFile(LocalFirmwareFile, "Buffer.tmp", true);
+                if (DecryptFile(LocalFirmwareFile, "Buffer.tmp", true) == -1)
+                {
+                    LocalFirmwareFile = null;
+                    labelStatus.Text = "Firmware file is corrupted, please check latest firmware online";
+                    return;
+                }
                 
                 ProductName = Finfo.ProductName;
                 FirmwareVersion = Finfo.Version;
