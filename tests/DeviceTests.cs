@@ -138,10 +138,10 @@ namespace Tests
             Harness.Run(h =>
             {
                 File.Delete("Minotia-HID.dll");
-                StartConnected(h, RF60_HID);
+                StartConnected(h);
+                h.Plug(RF60_HID);
+                h.WaitFor(() => h.Text("labelConnect") == "Minotia-HID.dll is missing");
                 Assert.True(h.Get<LinkLabel>("linkLabel1").Visible);
-                Assert.False((bool)h.Call("IsHIDDriverExist"));
-                Assert.Equal("Minotia-HID.dll is missing", h.Text("labelConnect"));
             });
         }
 

@@ -775,6 +775,8 @@ namespace Syratra
         {
             string[] Header_Name = { "FIRMWARE VERSION", "RELEASE DATE" };
 
+            foreach (Control control in FirmwareListPanel.Controls.Cast<Control>().Concat(FirmwareHeader.Controls.Cast<Control>()).ToArray())
+                control.Dispose();
             FirmwareListPanel.Controls.Clear();
             FirmwareHeader.Controls.Clear();
 
@@ -904,6 +906,7 @@ namespace Syratra
                 }
 
                 string mlocation = RegionInfo.CurrentRegion.EnglishName;
+                bool defaultFound = false;
                 foreach (DomainInfo domain in Domainlist)
                 {
                     if (domain.Country.ToUpper() == "LOCALABS")
@@ -932,8 +935,9 @@ namespace Syratra
                     {
                         StartDomain = domain.Domain;
                         toolTip1.SetToolTip(label5, "Server location: " + domain.Country);
+                        defaultFound = true;
                     }
-                    else {
+                    else if (!defaultFound) {
                         StartDomain = domain.Domain;
                         toolTip1.SetToolTip(label5, "Server location: " + domain.Country);
                     }
@@ -978,6 +982,7 @@ namespace Syratra
             {
                 StreamReader myFile = new StreamReader(ApplicationFolder + "AdminMode.cfg");
                 string data = System.Text.Encoding.Default.GetString(Convert.FromBase64String(myFile.ReadLine()));
+                myFile.Close();
                 if (data == "Minotia Updater Super User")
                 {
                     gpBoxAdmin.Visible = true;
@@ -1215,6 +1220,8 @@ namespace Syratra
             TryRestoreFile();
 
             string queryString = "SELECT * FROM Win32_DeviceChangeEvent where EventType = 1 or EventType = 2";
+            if (watcher != null)
+                watcher.Stop();
             watcher = new ManagementEventWatcher();
             WqlEventQuery query = new WqlEventQuery(queryString);
            
@@ -1313,11 +1320,11 @@ namespace Syratra
                     btnLoadDebugFirmware.Enabled = btnBurnProject.Enabled = true;
                     timerReminder.Stop();
 
+                    labelConnect.Text = "Connected";
                     if ((USB_Protocol == "HID") && (IsHIDDriverExist()))
                         strVIDPID = "-v0x" + USB_VID.ToString("x4") + " -p0x" + USB_PID.ToString("x4");
 
 
-                    labelConnect.Text = "Connected";
                     labelStatus.Text = "";
 
                     btnUpdate.Enabled = true;
