@@ -206,7 +206,7 @@ namespace Tests
                 string buffer = File.ReadAllText("Buffer.tmp");
                 h.Files["/Firmware/MinotiaRF60_1.1.fir"][5] ^= 0x01;
                 Click(h, "Download_Click", Table(h)[5]);
-                h.WaitFor(() => h.Text("labelStatus") == "Firmware file is corrupted, please check latest firmware online");
+                h.WaitFor(() => h.Text("labelConnect") == "Firmware file is corrupted, please check latest firmware online");
                 Assert.Equal(buffer, File.ReadAllText("Buffer.tmp"));
 
                 h.Files.Remove("/Firmware/MinotiaRF60_1.1.fir");

@@ -1807,7 +1807,7 @@ namespace Syratra
                 if (DecryptFile(LocalFirmwareFile, "Buffer.tmp", true) == -1)
                 {
                     LocalFirmwareFile = null;
-                    labelStatus.Text = "Firmware file is corrupted, please check latest firmware online";
+                    labelConnect.Text = "Firmware file is corrupted, please check latest firmware online";
                     return;
                 }
                 
