@@ -7,18 +7,25 @@ namespace Tests
     {
         private const int FIRMWARE_BUFFER_SIZE = 256 * 1024 + 4 * 1024;
 
-        // An extended segment record (segment 0x1000) before any data moves the base to 0x10000.
-        private static readonly string[] SegmentThenData = { ":020000021000EC", ":0400000001020304F2", ":00000001FF" };
+        // Data at 0, then an extended segment record (segment 0x1000, base 0x10000) and data there,
+        // then an extended linear address record (0x0002, base 0x20000) and data there.
+        private static readonly string[] SegmentThenData = { ":0400000001020304F2", ":020000021000EC", ":0400000005060708E2",
+                                                             ":020000040002F8", ":04000000090A0B0CD2", ":00000001FF" };
+
+        private static void AssertPlaced(byte[] buffer)
+        {
+            Assert.Equal(new byte[] { 1, 4, 0xFF, 5, 8, 0xFF, 9, 12, 0xFF },
+                new[] { buffer[0], buffer[3], buffer[4], buffer[0x10000], buffer[0x10003], buffer[0x10004], buffer[0x20000], buffer[0x20003], buffer[0x20004] });
+        }
 
         [Fact]
-        public void Hex2BinPlacesDataAfterAnExtendedSegmentAndLeavesTheRestErased()
+        public void Hex2BinPlacesDataAfterEachAddressRecordAndLeavesTheRestErased()
         {
             string[] lines = SegmentThenData;
             byte[] buffer = new byte[FIRMWARE_BUFFER_SIZE];
 
             Assert.True(intel_hex.Program.Hex2Bin(ref lines, ref buffer));
-            Assert.Equal(new byte[] { 1, 2, 3, 4, 0xFF }, new[] { buffer[0x10000], buffer[0x10001], buffer[0x10002], buffer[0x10003], buffer[0x10004] });
-            Assert.Equal(0xFF, buffer[0]);
+            AssertPlaced(buffer);
         }
 
         [Fact]
@@ -29,7 +36,7 @@ namespace Tests
             byte[] buffer = new byte[FIRMWARE_BUFFER_SIZE];
 
             Assert.True(intel_hex.Program.HexFile2Bin(file, ref buffer));
-            Assert.Equal(4, buffer[0x10003]);
+            AssertPlaced(buffer);
             Assert.False(intel_hex.Program.HexFile2Bin(file + ".missing", ref buffer));
             File.Delete(file);
         }
@@ -49,7 +56,7 @@ namespace Tests
         }
 
         [Fact]
-        public void FlashSizeIsReadBigEndianFourteenBytesAfterTheMarker()
+        public void FlashSizeIsReadBigEndianFourteenBytesAfterTheMarkerOrIsMinusOneWithoutIt()
         {
             byte[] buffer = new byte[64];
             System.Text.Encoding.ASCII.GetBytes("YamaNeko").CopyTo(buffer, 10);
@@ -58,6 +65,9 @@ namespace Tests
 
             Assert.Equal(10, intel_hex.Program.FindEmbeddedInfo(ref buffer));
             Assert.Equal(0x18000, intel_hex.Program.getFlashSize(ref buffer));
+
+            buffer[10] = 0;
+            Assert.Equal(-1, intel_hex.Program.getFlashSize(ref buffer));
         }
     }
 

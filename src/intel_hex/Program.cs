@@ -13,11 +13,13 @@ namespace intel_hex
 
         /// <summary>
         /// Reads a big-endian 32-bit value stored 14 to 17 bytes past the marker. If the marker is
-        /// absent, pos is -1 and the reads fall before the marker's place.
+        /// absent, it returns -1.
         /// </summary>
         public static int getFlashSize(ref byte[] buffer)
         {
             int pos = FindEmbeddedInfo(ref buffer);
+            if (pos == -1)
+                return -1;
 
             int value;
 
@@ -127,14 +129,15 @@ namespace intel_hex
                             }
 
                             {
-                                // The new base keeps the low 16 bits of the last data index and
-                                // adds segment * 16. For example, segment 0x1000 with that index
-                                // being 0 gives base 0x10000.
-                                base_address = (target_index & 0xFFFF);
-                                base_address += ((parsedval[index] << 8) + parsedval[index + 1] << 4);
+                                // The new base is segment * 16, so segment 0x1000 gives base 0x10000.
+                                base_address = ((parsedval[index] << 8) + parsedval[index + 1] << 4);
                                 index += 2;
                             }
 
+                            break;
+                        case 4: //extended linear address: the upper 16 bits of the address
+                            base_address = ((parsedval[index] << 8) + parsedval[index + 1]) << 16;
+                            index += 2;
                             break;
                         default:
                             break;
@@ -226,14 +229,16 @@ namespace intel_hex
                                 }
 
                                 {
-                                    base_address = (target_index & 0xFFFF);
-                                    base_address += ((parsedval[index] << 8) + parsedval[index + 1] << 4);
+                                    base_address = ((parsedval[index] << 8) + parsedval[index + 1] << 4);
                                     index += 2;
                                 }
                                 
                                 break;
-                            case 3: //start segment address
                             case 4: //extended linear address
+                                base_address = ((parsedval[index] << 8) + parsedval[index + 1]) << 16;
+                                index += 2;
+                                break;
+                            case 3: //start segment address
                             case 5: //start linear address
                                 break;
                         }
