@@ -778,7 +778,6 @@ namespace Syratra
             foreach (Control control in FirmwareListPanel.Controls.Cast<Control>().Concat(FirmwareHeader.Controls.Cast<Control>()).ToArray())
                 control.Dispose();
             FirmwareListPanel.Controls.Clear();
-            FirmwareHeader.Controls.Clear();
 
             FirmwareListPanel.ColumnStyles.Clear();
             FirmwareListPanel.RowStyles.Clear();
