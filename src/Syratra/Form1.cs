@@ -660,7 +660,7 @@ namespace Syratra
                     else if (ProductionName.Contains("V6II"))
                         ProductionName = ProductionName.Replace("V6II", "V6 II");
                     labelFileName.Text = ProductionName;
-                    labelDate.Text = RephaseDateString(Finfo.ReleaseDate);
+                    labelDate.Text = RephraseDateString(Finfo.ReleaseDate);
                     WriteLog(DateTime.Now.ToString() + ": Load firmware file ==> " + ProductionName, true);
                 }
             }
@@ -821,13 +821,13 @@ namespace Syratra
                 }
 
                 LabelArray2[r, 0].Text = FirmwaresDetails[r].Version;
-                LabelArray2[r, 1].Text = RephaseDateString(FirmwaresDetails[r].ReleaseDate);
+                LabelArray2[r, 1].Text = RephraseDateString(FirmwaresDetails[r].ReleaseDate);
 
                 LabelArray2[r, 2] = new Label();
                 LabelArray2[r, 2].Text = "SELECT";
                 LabelArray2[r, 2].Name = FirmwaresDetails[r].Version + "~" + FirmwaresDetails[r].CRC32.ToString("x") + "@" + FirmwaresDetails[r].ReleaseDate;
                 LabelArray2[r, 2].Click += new EventHandler(Download_Click);
-                LabelArray2[r, 2].Paint += new PaintEventHandler(label1_Paint);
+                LabelArray2[r, 2].Paint += new PaintEventHandler(labelSelect_Paint);
                 LabelArray2[r, 2].MouseHover += new EventHandler(labelSelect_MouseHover);
                 LabelArray2[r, 2].MouseLeave += new EventHandler(labelSelect_MouseLeave);
                 LabelArray2[r, 2].Size = new Size(53, 17);
@@ -843,7 +843,7 @@ namespace Syratra
                 FirmwareListPanel.AutoScroll = false;
         }
 
-        private void label1_Paint(object sender, PaintEventArgs e)
+        private void labelSelect_Paint(object sender, PaintEventArgs e)
         {
             Label c = sender as Label;
             ControlPaint.DrawBorder(e.Graphics,
@@ -1747,7 +1747,7 @@ namespace Syratra
 
             pbar1.Value = 0;
             labelFileName.Text = "";
-            labelDate.Text = RephaseDateString(DateString);
+            labelDate.Text = RephraseDateString(DateString);
 
             int crc32 = (File.Exists(DestFile) ? getFirFileCRC(DestFile) : -1);
 
@@ -1775,7 +1775,7 @@ namespace Syratra
                     ProductionName = ProductionName.Replace("V6II", "V6 II");
 
                 labelFileName.Text = ProductionName;
-                labelDate.Text = RephaseDateString((Finfo.ReleaseDate == "")?DateString:Finfo.ReleaseDate);
+                labelDate.Text = RephraseDateString((Finfo.ReleaseDate == "")?DateString:Finfo.ReleaseDate);
 
                 
                 ShowFirmwareReady();
@@ -1818,7 +1818,7 @@ namespace Syratra
                 else if (ProductName.Contains("V6II"))
                     ProductName = ProductName.Replace("V6II", "V6 II");
                 labelFileName.Text = ProductName;
-                labelDate.Text = RephaseDateString(Finfo.ReleaseDate);
+                labelDate.Text = RephraseDateString(Finfo.ReleaseDate);
                 ShowFirmwareReady();
                 if (USBConnected)
                 {
@@ -1835,7 +1835,7 @@ namespace Syratra
             }
         }
 
-        private string RephaseDateString(string DateStr)
+        private string RephraseDateString(string DateStr)
         {
             DateTime releaseDate;
             if (DateTime.TryParseExact(DateStr, "d/M/yyyy", null, DateTimeStyles.None, out releaseDate))
@@ -2082,37 +2082,37 @@ namespace Syratra
                                 "Pentax TTL",
                                 "Sigma TTL"};
 
-            Button[] btnV6II_Sytem2 = new Button[V6IISystem.Count()];
+            Button[] btnV6II_System = new Button[V6IISystem.Count()];
 
-            int x = 13, y = 55, incestmnt = 33;
-            for (int i = 0; i < btnV6II_Sytem2.Count(); i++)
+            int x = 13, y = 55, increment = 33;
+            for (int i = 0; i < btnV6II_System.Count(); i++)
             {
-                btnV6II_Sytem2[i] = new Button();
-                btnV6II_Sytem2[i].Name = V6IISystem[i];
-                btnV6II_Sytem2[i].Text = V6IISystemDisplay[i];
-                btnV6II_Sytem2[i].Size = new Size(160, 25);
-                btnV6II_Sytem2[i].ForeColor = Color.FromArgb(255, 0, 155, 255);
-                btnV6II_Sytem2[i].Font = new System.Drawing.Font("Segoe UI", 13, FontStyle.Bold, GraphicsUnit.Pixel);
-                btnV6II_Sytem2[i].Enabled = false;
-                btnV6II_Sytem2[i].Click += new EventHandler(btnChooseSystem_Click);
-                V6II_SelectPanel.Controls.Add(btnV6II_Sytem2[i]);
+                btnV6II_System[i] = new Button();
+                btnV6II_System[i].Name = V6IISystem[i];
+                btnV6II_System[i].Text = V6IISystemDisplay[i];
+                btnV6II_System[i].Size = new Size(160, 25);
+                btnV6II_System[i].ForeColor = Color.FromArgb(255, 0, 155, 255);
+                btnV6II_System[i].Font = new System.Drawing.Font("Segoe UI", 13, FontStyle.Bold, GraphicsUnit.Pixel);
+                btnV6II_System[i].Enabled = false;
+                btnV6II_System[i].Click += new EventHandler(btnChooseSystem_Click);
+                V6II_SelectPanel.Controls.Add(btnV6II_System[i]);
 
                 if (i == 0)
-                    btnV6II_Sytem2[i].Location = new Point(13, 7);
+                    btnV6II_System[i].Location = new Point(13, 7);
                 else
                 {
-                    btnV6II_Sytem2[i].Location = new Point(x, y);
+                    btnV6II_System[i].Location = new Point(x, y);
                     if (i % 3 == 0)
                     {
                         x = 13;
-                        y += incestmnt;
+                        y += increment;
                     }
                     else x += 180;
                 }
 
             }
 
-            btnV6II_Sytem2[0].Enabled = true;
+            btnV6II_System[0].Enabled = true;
 
             for (int i = 0; i < FirmwareRAWLists.Count(); i++)
             {
