@@ -1059,25 +1059,24 @@ namespace Syratra
             this.Instruction.Clear();
             this.Instruction.ForeColor = Color.FromArgb(100, 150, 150, 150);
 
-            var instructionRichEdit = this.Instruction;
-            instructionRichEdit.SelectionFont = NormalChar;
-            instructionRichEdit.SelectedText = "Please follow the steps below:\r\n\r\n";
-            instructionRichEdit.SelectionFont = SpecialChar;
-            instructionRichEdit.SelectedText = "1) ";
-            instructionRichEdit.SelectionFont = NormalChar;
-            instructionRichEdit.SelectedText = "Switch off and remove the batteries from your Minotia device.\r\n";
-            instructionRichEdit.SelectionFont = SpecialChar;
-            instructionRichEdit.SelectedText = "2) ";
-            instructionRichEdit.SelectionFont = NormalChar;
-            instructionRichEdit.SelectedText = "Connect the device to your PC with a compatible USB cable.\r\n";
-            instructionRichEdit.SelectionFont = SpecialChar;
-            instructionRichEdit.SelectedText = "3) ";
-            instructionRichEdit.SelectionFont = NormalChar;
-            instructionRichEdit.SelectedText = "V6 series: Press and hold the MENU button and switch on to either TX or RX mode.\r\n";
-            instructionRichEdit.SelectionFont = SpecialChar;
-            instructionRichEdit.SelectedText = "   ";
-            instructionRichEdit.SelectionFont = NormalChar;
-            instructionRichEdit.SelectedText = "RF60 series: Keep it in the OFF position.";
+            this.Instruction.SelectionFont = NormalChar;
+            this.Instruction.SelectedText = "Please follow the steps below:\r\n\r\n";
+            this.Instruction.SelectionFont = SpecialChar;
+            this.Instruction.SelectedText = "1) ";
+            this.Instruction.SelectionFont = NormalChar;
+            this.Instruction.SelectedText = "Switch off and remove the batteries from your Minotia device.\r\n";
+            this.Instruction.SelectionFont = SpecialChar;
+            this.Instruction.SelectedText = "2) ";
+            this.Instruction.SelectionFont = NormalChar;
+            this.Instruction.SelectedText = "Connect the device to your PC with a compatible USB cable.\r\n";
+            this.Instruction.SelectionFont = SpecialChar;
+            this.Instruction.SelectedText = "3) ";
+            this.Instruction.SelectionFont = NormalChar;
+            this.Instruction.SelectedText = "V6 series: Press and hold the MENU button and switch on to either TX or RX mode.\r\n";
+            this.Instruction.SelectionFont = SpecialChar;
+            this.Instruction.SelectedText = "   ";
+            this.Instruction.SelectionFont = NormalChar;
+            this.Instruction.SelectedText = "RF60 series: Keep it in the OFF position.";
 
             this.Instruction.ReadOnly = true;
             this.Instruction.BringToFront();
@@ -1201,7 +1200,7 @@ namespace Syratra
             Array.Resize<FirmwareInfo>(ref FirmwareRAWLists, k);
 
             // Sort the table by Release Date
-            FirmwareInfo tempFI = new FirmwareInfo();
+            FirmwareInfo tempFI;
             for (int i = 0; i < FirmwareRAWLists.Count(); i++)
             {
                 for (int j = 0; j < FirmwareRAWLists.Count(); j++)
@@ -1657,7 +1656,6 @@ namespace Syratra
             {
                 if (FirmwareRAWLists[i].Type == PairName)
                 {
-                    FirmwaresDetails[k] = new FirmwareInfo();
                     FirmwaresDetails[k++] = FirmwareRAWLists[i];
                 }
             }
@@ -1696,7 +1694,7 @@ namespace Syratra
 
         void bgwDL_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            pbar1.Value = (int)e.ProgressPercentage;
+            pbar1.Value = e.ProgressPercentage;
         }
 
         void bgwDL_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -1705,8 +1703,8 @@ namespace Syratra
 
         void client_DownloadProgressChanged(object sender, System.Net.DownloadProgressChangedEventArgs e)
         {
-            double bytesIn = double.Parse(e.BytesReceived.ToString());
-            double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
+            double bytesIn = e.BytesReceived;
+            double totalBytes = e.TotalBytesToReceive;
             double percentage = bytesIn / totalBytes * 100;
 
             pbar1.Value = int.Parse(Math.Truncate(percentage).ToString());
@@ -1752,7 +1750,7 @@ namespace Syratra
             int crc32 = (File.Exists(DestFile) ? getFirFileCRC(DestFile) : -1);
 
 
-            if ((UInt32.Parse(CRC32, System.Globalization.NumberStyles.HexNumber)) != (long)crc32)
+            if ((UInt32.Parse(CRC32, System.Globalization.NumberStyles.HexNumber)) != crc32)
             {
                 labelConnect.Text = "Downloading firmware....";
                 Application.DoEvents();
