@@ -1136,7 +1136,7 @@ namespace Syratra
                     Array.Resize<FirmwareInfo>(ref FirmwareRAWLists, k);
                     break;
                 }
-                if ((content[i] != "") && (content[i].IndexOf(";") != 0))//not empyt or commentl
+                if ((content[i] != "") && (content[i].IndexOf(";") != 0))//not empty or comment
                 {
                     if (content[i].Contains("CRC32:0x"))
                     {
